@@ -1,0 +1,7 @@
+// Stands in for the game's API: only the members that the mod, example/ and tests/ call, written from those callers.
+namespace Mafi.Unity.InputControl;
+
+public interface IUnityInputController
+{
+    void Activate();
+}
