@@ -96,7 +96,7 @@ public class ModEntry : IMod, IDisposable
     public void MigrateJsonConfig(VersionSlim oldVersion, Dict<string, object> oldConfig) { }
 
     /// <summary>
-    /// Nothing is released here; NativeMethods.Shutdown is never called in the code shown.
+    /// Called by the game at unload; shuts the native library down.
     /// </summary>
-    public void Dispose() { }
+    public void Dispose() { NativeMethods.Shutdown(); }
 }

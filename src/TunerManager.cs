@@ -48,9 +48,11 @@ public class TunerManager
 
     public void Setup(PropsDb db)
     {
-        // Only the property handle is stored; the saved multiplier is not reapplied to the
-        // property here.
         prop = db.GetProperty<Percent>(PropertyIds.TrucksCapacityMultiplier);
+        // The saved multiplier that Init put into native state goes back on the property, as Add
+        // sets it.
+        if (NativeMethods.IsEnabled())
+            prop.AddOrSetModifier("X", NativeMethods.GetMultiplier().Percent(), "X");
     }
 
     public void Save()
