@@ -12,13 +12,13 @@ static int s_enabled;
 static int s_multiplier; /* total, in percent */
 static const int s_buttonValues[] = { 10, 50, 100, 0 }; /* three steps, then reset */
 
-EXPORT void H(void) { s_enabled = 0; s_multiplier = 0; }      /* Startup */
-EXPORT void A(void) { s_enabled = 0; s_multiplier = 0; }      /* Shutdown */
+EXPORT void F(void) { s_enabled = 0; s_multiplier = 0; }      /* ResetNativeValues */
+EXPORT void H(void) { F(); }                                  /* Startup */
+EXPORT void A(void) { F(); }                                  /* Shutdown */
 EXPORT int B(void) { return s_enabled; }                      /* IsEnabled */
 EXPORT void C(int flag, int value) { s_enabled = flag != 0; s_multiplier = value; } /* SetConfigValues */
 EXPORT void D(int *flag, int *value) { *flag = s_enabled; *value = s_multiplier; } /* GetConfigValues */
 EXPORT void E(int delta) { s_multiplier += delta; s_enabled = 1; } /* AdjustMultiplier */
-EXPORT void F(void) { s_enabled = 0; s_multiplier = 0; }      /* ResetNativeValues */
 EXPORT int G(void) { return s_multiplier; }                   /* GetMultiplier */
 
 EXPORT int M(int index) /* GetButtonValue */

@@ -53,7 +53,14 @@ internal sealed class LoadedMod : IDisposable
     public IReadOnlyDictionary<string, Percent> Modifiers =>
         Resolver.Resolve<PropsDb>().GetProperty<Percent>(PropertyIds.TrucksCapacityMultiplier).Modifiers;
 
-    public (int, int) Saved => (new ModJsonConfig(Mod).GetInt("p0", -1), new ModJsonConfig(Mod).GetInt("p1", -1));
+    public (int, int) Saved
+    {
+        get
+        {
+            var config = new ModJsonConfig(Mod);
+            return (config.GetInt("p0", -1), config.GetInt("p1", -1));
+        }
+    }
 
     public static IEnumerable<UiComponent> Descendants(UiComponent element) =>
         element.Children.SelectMany(child => new[] { child }.Concat(Descendants(child)));
