@@ -61,10 +61,11 @@ public class ModTranslationTests
     public void LineEndingsWhitespaceAndEscapesAreForgiven()
     {
         ModTranslation.Initialize(Load("en-US", Manifest,
-            ("en.json", "{ \"one\\ntwo\": \"A\", \"Hello World\": \"B\", \"Say \\\"hi\\\"\": \"tab\\there\" }")));
+            ("en.json", "{ \"one\\ntwo\": \"A\", \"Hello World\": \"B\", \"Say \\\"hi\\\"\": \"tab\\there\", \"Path\": \"C:\\\\new\" }")));
         Assert.Equal("A", ModTranslation.Get("one\r\ntwo"));
         Assert.Equal("B", ModTranslation.Get(" Hello\tWorld "));
         Assert.Equal("tab\there", ModTranslation.Get("Say \"hi\""));
+        Assert.Equal("C:\\new", ModTranslation.Get("Path"));
         Assert.Null(ModTranslation.Get(null));
         Assert.Equal("", ModTranslation.Get(""));
     }
