@@ -210,7 +210,7 @@ internal static class ModTranslation
     private static string Unescape(string s)
     {
         return Regex.Replace(s, @"\\([""\\nt])",
-            m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "t" ? "\t" : m.Groups[1].Value);
+            m => m.Groups[1].Value switch { "n" => "\n", "t" => "\t", var c => c });
     }
 
     /// <summary>
