@@ -22,7 +22,7 @@ public static class NativeMethods
     public static extern void SetConfigValues(bool flag, int val);
 
     [DllImport("VehicleTunerNative.dll", EntryPoint = "D", CallingConvention = CallingConvention.Cdecl)]
-    public static extern void GetConfigValues(out int a, out int b);
+    public static extern void GetConfigValues(out int flag, out int val);
 
     [DllImport("VehicleTunerNative.dll", EntryPoint = "E", CallingConvention = CallingConvention.Cdecl)]
     public static extern void AdjustMultiplier(int delta);
