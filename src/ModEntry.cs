@@ -19,7 +19,7 @@ public class ModEntry : IMod, IDisposable
     public ModEntry(ModManifest manifest)
     {
         this.Manifest = manifest;
-        this.JsonConfig = new ModJsonConfig((IMod)this);
+        this.JsonConfig = new ModJsonConfig(this);
     }
 
     public void Initialize(DependencyResolver resolver, bool isGameLoaded)
@@ -31,20 +31,18 @@ public class ModEntry : IMod, IDisposable
             var mgr = resolver.Resolve<TunerManager>();
             mgr.Init(this.JsonConfig);
             // Resolve PropsDb via DI
-            PropsDb propsDb = null;
             // A missing PropsDb leaves the property unset, so Reset skips the modifier and Add
             // throws.
             try
             {
-                propsDb = resolver.Resolve<PropsDb>();
-                mgr.Setup(propsDb);
+                mgr.Setup(resolver.Resolve<PropsDb>());
             }
             catch (Exception ex)
             {
                 Log.Error("[VehicleTuner] 获取 PropsDb 失败: " + ex.Message);
             }
             // Eagerly create UI controller so toolbar button is added during DI init
-            var ctrl = resolver.Resolve<TunerToolbarController>();
+            resolver.Resolve<TunerToolbarController>();
         }
         catch (Exception ex)
         {
