@@ -178,8 +178,7 @@ internal static class ModTranslation
     /// </summary>
     public static LocStrFormatted Loc(string text)
     {
-        string translated = Get(text);
-        return new LocStrFormatted(translated);
+        return new LocStrFormatted(Get(text));
     }
 
     /// <summary>

@@ -80,10 +80,9 @@ public class TunerManager
         // The native side owns the running total. The value applied to the property is read back
         // after the adjustment, not computed here.
         NativeMethods.AdjustMultiplier(delta);
-        var val = NativeMethods.GetMultiplier();
         // AddOrSetModifier replaces the previous "X" modifier, so repeated clicks do not stack
         // modifiers.
-        prop.AddOrSetModifier("X", val.Percent(), "X");
+        prop.AddOrSetModifier("X", NativeMethods.GetMultiplier().Percent(), "X");
         Save();
     }
 

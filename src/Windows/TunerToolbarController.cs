@@ -23,13 +23,12 @@ public class TunerToolbarController : WindowController<TunerWindow>, IToolbarIte
         // Set before registering, so the toolbar button is visible from the start.
         IsVisible = true;
 
-        var icon = _manager.GetIconPath();
         // Registering here is why ModEntry resolves this controller eagerly; otherwise the button
         // would never be added.
         toolbar.AddToolButton(
             ModTranslation.Loc(_manager.GetTitle()),
             this,
-            icon,
+            _manager.GetIconPath(),
             _manager.GetToolbarPriority()
         );
     }
