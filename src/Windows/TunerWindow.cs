@@ -71,7 +71,7 @@ public class TunerWindow : Window
         row2.Padding(2.pt(), 1.pt());
         row2.AlignItemsCenter();
 
-        var btn4 = new ButtonText(Button.General, ModTranslation.Loc(_manager.GetButtonText(3)), null);
+        var btn4 = new ButtonText(Button.General, ModTranslation.Loc(_manager.GetButtonText(3)));
         btn4.OnClick(() => _manager.ResetMultiplier());
         btn4.FlexGrow(1f);
         row2.Add(btn4);
